@@ -1,0 +1,10 @@
+/// <summary>
+/// Numeric values follow member order, so only append new update types.
+/// </summary>
+public enum GoUpdateType
+{
+	Update,
+	LateUpdate,
+	FixedUpdate,
+	TimeScaleIndependentUpdate
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds only an ItemType.
+/// </summary>
+public class Item {
+    public ItemType type;
+}
