@@ -1,28 +1,5 @@
 using UnityEngine;
 
-public enum ItemType {
-	Oats,
-	Bananas,
-	Cookies,
-	PennyHighlighter,
-	PerriwinklePicture,
-	RayBoAppliance,
-	RayBoContainer,
-	EmptyPizzaBox,
-	CouchCushion,
-	PetDog,
-	Desanitizer,
-	Mastication,
-	Leatherhead,
-    Tape,
-    Wallet,
-	PepperSpray,
-	PineappleChunks,
-	AdjustableSpatula,
-	GammaLine,
-	Shoe
-}
-
 /// <summary>
 /// Food item inside a container that the grabber can drag. inContainer and overSack are kept only
 /// by trigger enter/exit with colliders tagged "InsideContainer" and "FoodSack".

@@ -143,6 +143,8 @@ public class ContainerSystem : MonoBehaviour {
 
         isActive = false;
 
+        // Read before tweenClosed, which sets the door's openValue to 0.
+        currentContainer.doorOpen = currentContainer.IsOpen; // did we leave the door open?
         currentContainer.doorOpener.tweenClosed(1f/2);
 
         AudioLibrary.sfx(AudioLibrary.list.closeContainer);
@@ -180,7 +182,6 @@ public class ContainerSystem : MonoBehaviour {
 
         // messed with tracking
         currentContainer.messedWith = true;
-        currentContainer.doorOpen = currentContainer.IsOpen; // did we leave the door open?
         Debug.Log("container messedwith=" + currentContainer.messedWith + "  doorOpen=" + currentContainer.doorOpen);
     }
 

@@ -180,6 +180,11 @@ public static class Extensions {
 	   // Branches go from largest to smallest and each subtracts the largest value that fits. For
 	   // example, 94 is "XC" + ToRoman(4), which gives "XCIV".
 	   if (number < 1) return string.Empty;
+	   if (number >= 1000) return "M" + ToRoman(number - 1000);
+	   if (number >= 900) return "CM" + ToRoman(number - 900);
+	   if (number >= 500) return "D" + ToRoman(number - 500);
+	   if (number >= 400) return "CD" + ToRoman(number - 400);
+	   if (number >= 100) return "C" + ToRoman(number - 100);
 	   if (number >= 90) return "XC" + ToRoman(number - 90);
 	   if (number >= 50) return "L" + ToRoman(number - 50);
 	   if (number >= 40) return "XL" + ToRoman(number - 40);
@@ -445,11 +450,11 @@ public static class Extensions {
 	}
 	
 	/// <summary>
-	/// Sets this node and all its children to active recursively.
+	/// Sets this node and all its children to value recursively.
 	/// </summary>
 	public static void SetActiveRecursive(this GameObject gameObject, bool value)
 	{
-		gameObject.SetActive(true);
+		gameObject.SetActive(value);
 		foreach (Transform trans in gameObject.transform)
 		{
 			SetActiveRecursive(trans.gameObject, value);

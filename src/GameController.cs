@@ -76,7 +76,7 @@ public class GameController : MonoBehaviour {
         followCam = gameCamera.GetComponent<FollowCamera>();
         // Snaps to the player, then clears the target, so the camera starts there but only follows
         // after the intro walk.
-        followCam.SetTarget(player.followTarget, snappy:true);
+        followCam.SetTarget(player.followTarget, moveInstantly:true);
 
         // we dont start with cam target
         followCam.SetTarget(null);

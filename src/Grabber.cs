@@ -56,9 +56,7 @@ public class Grabber : MonoBehaviour {
 
 
 		newPos.x = Mathf.Max(minPos.position.x, Mathf.Min(maxPos.position.x, newPos.x));
-		// Y is clamped with maxPos as the lower and minPos as the upper limit, so maxPos must sit
-		// below minPos.
-		newPos.y = Mathf.Max(maxPos.position.y, Mathf.Min(minPos.position.y, newPos.y));
+		newPos.y = Mathf.Max(minPos.position.y, Mathf.Min(maxPos.position.y, newPos.y));
 		transform.position = newPos;
 
 		//slide the whole base
