@@ -66,7 +66,8 @@ class GoTweenProperty {
 	internal void Apply(object target, float t) {
 		if (member == null) return;
 		object value;
-		if (start is float a) value = a + ((float)end - a) * t;
+		if (t >= 1) value = end;
+		else if (start is float a) value = a + ((float)end - a) * t;
 		else if (start is Vector3 v) value = Vector3.LerpUnclamped(v, (Vector3)end, t);
 		else value = Color.Lerp((Color)start, (Color)end, t);
 		if (axis >= 0) {
