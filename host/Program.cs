@@ -16,9 +16,9 @@ namespace Host {
 			Play(Console.In);
 		}
 
-		/// <summary>A fresh run: no keys held, the pointer mid-screen, the level order at the given scene, and that scene set up.</summary>
+		/// <summary>A fresh run: the clock at zero, no keys held, the pointer mid-screen, the level order at the given scene, and that scene set up.</summary>
 		public static void Start(string scene) {
-			Input.ResetInputAxes();
+			Application.StartFresh();
 			Input.mousePosition = new Vector3(Camera.screenWidth / 2, Camera.screenHeight / 2, 0);
 			UnityEngine.Random.InitState(1);
 			GameModel.Instance.CurrentLevelIndex = Math.Max(0, Constants.LEVELS.IndexOf(scene));

@@ -264,5 +264,202 @@ namespace Tests {
 			Assert.False(sausage.GetComponent<Collider2D>().enabled);
 			Assert.Equal(new Vector3(250, -600, 0), sack.localPosition);
 		}
+
+		/// <summary>The sausage from the cooler, then the cabin once CamperB has left it, the eggs from the fridge, and out.</summary>
+		const string FetchEverything = OpenTheCooler + @"mouse 463 490
+wait 30
+down Mouse0
+wait 2
+mouse 744 202
+wait 40
+up Mouse0
+wait 80
+down Escape
+wait
+up Escape
+wait 200
+down D
+wait 200
+up D
+wait 30
+down W
+wait 40
+up W
+wait 20
+down E
+wait
+up E
+wait 20
+down W
+wait 60
+up W
+wait 10
+down D
+wait 30
+up D
+wait 10
+down W
+wait 30
+up W
+wait 30
+down E
+wait
+up E
+mouse 386 394
+wait 40
+down Mouse0
+wait 2
+mouse 212 394
+wait 20
+up Mouse0
+wait 30
+mouse 463 490
+wait 30
+down Mouse0
+wait 3
+mouse 744 202
+wait 40
+up Mouse0
+wait 80
+down Escape
+wait
+up Escape
+wait 30
+down A
+wait 31
+up A
+wait 10
+down S
+wait 120
+up S
+wait 10
+";
+
+		[Fact]
+		public void J12_TheEdgeTurnsThePlayerBackUntilItHasTheFoodThenItWalksOutAndTheNextSceneLoads() {
+			string output = Start("SingleTent", Intro + "down A\nwait 130\nup A\nwait 2");
+			Assert.Contains("log: Leaving area !!", output);
+			float x = Player.transform.position.x;
+			output = Play("wait 60");
+			Assert.True(Player.transform.position.x > x);
+			Assert.Contains("text List: fetCh the piCniC food / 0za eggZ / 0za sAssidges", output);
+			Assert.True(Game.todoList.mustBeDismissed);
+
+			output = Start(Constants.LEVELS[4], FetchEverything);
+			Assert.Contains("text ReturnInstructions: GOT IT ALL! HEAD BACK WEST", output);
+			Assert.Contains("items=[Sausage,Eggs]", output);
+			output = Play("down A\nwait 370\nup A\nwait 10");
+			Assert.Contains("log: collected all ingredients", output);
+			Assert.Contains("text CamperBSays: WHO RAIDED THE FRIDGE?", output);
+			Assert.Contains("music fades", output);
+			Assert.Null(SoundKit.instance.backgroundSound);
+			Assert.Contains("load Win", Play("wait 80"));
+			Assert.Equal(5, GameModel.Instance.CurrentLevelIndex);
+		}
+
+		[Fact]
+		public void J13_ASecondIntoTheWinSceneTheListSlidesOpenWithTheWinText() {
+			Assert.DoesNotContain("sound", Start("Win", "wait 55"));
+			var list = Find<TODOList>("TODOList");
+			Assert.False(list.container.activeSelf);
+			string output = Play("wait 45");
+			Assert.Contains("sound paperOut", output);
+			Assert.Contains("text List: you got all the food! / dinner is served", output);
+			Assert.Equal(list.openPos.localPosition, list.transform.localPosition);
+		}
+
+		[Fact]
+		public void J14_CampersLoopTheirScriptsWalkingSpeakingWaitingLookingAndCheckingContainers() {
+			Start("SingleTent", "wait 120");
+			var a = Camper("CamperA");
+			Assert.Equal(LookDir.Right, a.viewDir);
+			Assert.Matches("camper_a_anim_000[2-9]", a.spriteAnim.spriteName);
+			Assert.Equal(90f, a.visionCone.transform.localRotation.eulerAngles.z, 1);
+			Play("wait 240");
+			Assert.Equal(new Vector2(600, -400), (Vector2)a.transform.position);
+			Assert.Equal(LookDir.Up, a.viewDir);
+			Assert.Equal(180f, a.visionCone.transform.localRotation.eulerAngles.z, 1);
+			Assert.Contains("text CamperASays: NICE DAY FOR A PICNIC", Play("wait 60"));
+			Assert.Equal(new Vector2(21 * 10 + 20, 47), a.chatBubble.sprite.dimensions);
+			Play("wait 330");
+			Assert.False(a.chatBubble.gameObject.activeSelf);
+			Assert.Equal(new Vector2(200, -400), (Vector2)a.transform.position);
+			Assert.Equal(LookDir.Left, a.viewDir);
+			Play("wait 390");
+			Assert.Equal(new Vector2(600, -400), (Vector2)a.transform.position);
+			string output = Play("wait 60");
+			Assert.Contains("text CamperASays: NICE DAY FOR A PICNIC", output);
+			Assert.Contains("text CamperBSays: WHERE ARE MY EGGS", output);
+		}
+
+		[Fact]
+		public void J15_ACamperCheckingAContainerThePlayerMessedWithSaysSoOnceAndShutsIt() {
+			Start("SingleTent", ToTheCooler + "wait 60\ndown E\nwait\nup E\nmouse 502 294\nwait 40\ndown Mouse0\nwait 2\nmouse 502 520\nwait 20\nup Mouse0\nwait 30\ndown Escape\nwait\nup Escape\nwait 30");
+			var cooler = Game.containerSystem.containers.Find(c => c.name == "Cooler");
+			var a = Camper("CamperA");
+			Assert.True(cooler.messedWith && cooler.doorOpen);
+			Assert.Empty(a.containersChecked);
+			string output = Play("wait 660");
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "text CamperASays: THE COOLER WAS LEFT OPEN"));
+			Assert.Equal(new[] { cooler }, a.containersChecked);
+			Assert.Equal(0f, cooler.doorOpener.openValue);
+			Assert.DoesNotContain("LEFT OPEN", Play("wait 780"));
+		}
+
+		[Fact]
+		public void J16_ACamperThatSeesThePlayerLongEnoughEndsTheGameTheOthersFreezeAndTheLevelRestarts() {
+			Start("SingleTent", Intro + "down D\nwait 172\nup D\nwait 20\ndown S\nwait 75\nup S\nwait 60");
+			Camper a = Camper("CamperA"), b = Camper("CamperB");
+			Assert.InRange(a.sighting, 10f, 90f);
+			Assert.Equal(a.sighting / 100, a.visionMeter.value);
+			var patrol = b.actionQueue.currentAction;
+			string output = Play("wait 90");
+			Assert.Contains("log: GAMEOVERED Game (CamperDialog)  CamperA (Camper)", output);
+			Assert.Contains("sound lose", output);
+			Assert.Matches(@"text CamperASays: (BIGFOOT!!|IS THAT A BEAR\?)", output);
+			Assert.True(Player.inputDisabled);
+			Assert.Equal(1f, a.visionMeter.filler.ClipRect.height);
+			Assert.Equal(Camper.DirFromVector(Player.transform.position - b.transform.position), b.viewDir);
+			Assert.DoesNotContain("load", Play("wait 180"));
+			Assert.Same(patrol, b.actionQueue.currentAction);
+			Assert.True(Game.fader.gameObject.activeSelf);
+			Assert.Contains("load SingleTent", Play("wait 60"));
+		}
+
+		[Fact]
+		public void J17_BumpingACamperTurnsItToThePlayerAndAfterASecondItSpeaksWhileThePlayersBarJumpsFlashesAndDrains() {
+			string output = Start("SingleTent", Intro + "wait 450\ndown D\nwait 255\nup D\nwait 10\ndown S\nwait 75\nup S\nwait 20\ndown D\nwait 40\nup D");
+			var a = Camper("CamperA");
+			Assert.Contains("log: LOOK AT DIR Left", output);
+			Assert.Equal(LookDir.Left, a.viewDir);
+			Assert.InRange(Player.sighting, 99f, 100f);
+			Assert.Equal(Player.sighting / 100, Game.sightingBar.value);
+			Assert.InRange(Game.sightingBar.bar.dimensions.x, 198f, 200f);
+			float darkest = 1;
+			for (int i = 0; i < 20; i++) {
+				Play("wait");
+				darkest = Mathf.Min(darkest, Game.sightingBar.barBG.color.r);
+			}
+			Assert.True(darkest < 0.9f);
+			Assert.DoesNotContain("WUT WUZ THAT", output);
+			Assert.Contains("text CamperASays: WUT WUZ THAT", Play("down S\nwait 60\nup S"));
+			float sighting = Player.sighting;
+			Play("wait 120");
+			Assert.True(Player.sighting < sighting - 1.5f);
+			Assert.Equal(Color.white, Game.sightingBar.barBG.color);
+		}
+
+		[Fact]
+		public void J18_EnteringTheCabinHidesItsRoofAndMarksThePlayerInsideAndLeavingUndoesBoth() {
+			Start("SingleTent", ToTheCabinDoor + "down E\nwait\nup E\nwait");
+			var roof = GameObject.Find("CabinRoof");
+			Assert.False(Player.insideHouse);
+			Play("down W\nwait 40\nup W\nwait 10");
+			Assert.True(Player.insideHouse);
+			Assert.False(roof.activeSelf);
+			Play("down S\nwait 50\nup S\nwait 10");
+			Assert.False(Player.insideHouse);
+			Assert.True(roof.activeSelf);
+		}
 	}
 }

@@ -144,6 +144,14 @@ namespace UnityEngine {
 		/// <summary>For the host: the setup that builds the named scene when it loads.</summary>
 		public static void AddLevel(string name, Action setup) { Engine.levels[name] = setup; }
 
+		/// <summary>For the host: a fresh run, with the clock at zero and nothing held.</summary>
+		public static void StartFresh() {
+			Time.now = Time.fixedNow = Time.real = 0;
+			Time.frameCount = 0;
+			Time.timeScale = 1;
+			Input.ResetInputAxes();
+		}
+
 		/// <summary>For the host: runs one frame of the loaded scene.</summary>
 		public static void RunFrame() { Engine.Frame(); }
 
