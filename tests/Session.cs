@@ -33,7 +33,7 @@ namespace Tests {
 
 		public static GameController Game { get { return GameController.instance; } }
 		public static Samsquanch Player { get { return GameController.instance.player; } }
-		public static Camper Camper(string name) { return GameController.instance.campers.Find(c => c.name == name); }
+		public static Camper Camper(string name) { return Find<Camper>(name); }
 		public static T Find<T>(string name) where T : UnityEngine.Component { return UnityEngine.GameObject.Find(name).GetComponent<T>(); }
 	}
 }
