@@ -250,5 +250,21 @@ namespace Tests {
 			Assert.Equal(LookDir.Right, Camper.DirFromAngle(6.2f));
 			Assert.Equal(LookDir.Down, Camper.DirFromVector(new Vector2(0.2f, -3)));
 		}
+
+		[Fact]
+		public void OpeningAContainerAgainDuringItsLiftAwayStopsTheLiftSoItStaysOpen() {
+			Start("SingleTent", "wait");
+			var system = Game.containerSystem;
+			var cooler = Container("Cooler");
+			system.OpenContainer(cooler);
+			Play("wait 30");
+			system.CloseContainer();
+			Play("wait 10");
+			float y = system.cam.transform.position.y;
+			system.OpenContainer(cooler);
+			Play("wait 60");
+			Assert.True(system.IsOpen && system.isActive && cooler.gameObject.activeSelf);
+			Assert.True(system.cam.transform.position.y < y);
+		}
 	}
 }

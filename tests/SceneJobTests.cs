@@ -206,12 +206,12 @@ namespace Tests {
 			Play("mouse 512 760\nwait 60");
 			Assert.Equal(1750f, system.grabber.transform.position.y, 1);
 			Assert.InRange(cam.position.y, 1498f, 1501f);
-			output = Play("down Escape\nwait\nup Escape\nwait 10");
+			float y = cam.position.y;
+			output = Play("down Escape\nwait\nup Escape\nwait 40");
 			Assert.Contains("sound closeContainer", output);
 			Assert.Contains("log: container messedwith=True  doorOpen=False", output);
 			Assert.True(system.lastContainer.messedWith);
-			Assert.True(cam.position.y > 1550);
-			Play("wait 30");
+			Assert.Equal(y + 100, cam.position.y, 0);
 			Assert.False(system.IsDoingStuff || system.lastContainer.gameObject.activeSelf);
 			foreach (string close in new[] { "down Mouse1\nwait\nup Mouse1", "down E\nwait\nup E", "down D\nwait\nup D" }) {
 				Play("down E\nwait\nup E\nwait 30");
@@ -265,75 +265,14 @@ namespace Tests {
 			Assert.Equal(new Vector3(250, -600, 0), sack.localPosition);
 		}
 
-		/// <summary>The sausage from the cooler, then the cabin once CamperB has left it, the eggs from the fridge, and out.</summary>
-		const string FetchEverything = OpenTheCooler + @"mouse 463 490
-wait 30
-down Mouse0
-wait 2
-mouse 744 202
-wait 40
-up Mouse0
-wait 80
-down Escape
-wait
-up Escape
-wait 200
-down D
-wait 200
-up D
-wait 30
-down W
-wait 40
-up W
-wait 20
-down E
-wait
-up E
-wait 20
-down W
-wait 60
-up W
-wait 10
-down D
-wait 30
-up D
-wait 10
-down W
-wait 30
-up W
-wait 30
-down E
-wait
-up E
-mouse 386 394
-wait 40
-down Mouse0
-wait 2
-mouse 212 394
-wait 20
-up Mouse0
-wait 30
-mouse 463 490
-wait 30
-down Mouse0
-wait 3
-mouse 744 202
-wait 40
-up Mouse0
-wait 80
-down Escape
-wait
-up Escape
-wait 30
-down A
-wait 31
-up A
-wait 10
-down S
-wait 120
-up S
-wait 10
-";
+		/// <summary>With the pointer on an item in an open container: drags it into the sack and closes the container.</summary>
+		const string IntoTheSack = "wait 30\ndown Mouse0\nwait 2\nmouse 744 202\nwait 40\nup Mouse0\nwait 80\ndown Escape\nwait\nup Escape\n";
+
+		/// <summary>The sausage from the cooler, then the cabin once CamperB has left it, the eggs from the fridge, and out to (500, -100).</summary>
+		const string FetchEverything = OpenTheCooler + "mouse 463 490\n" + IntoTheSack + "wait 200\ndown D\nwait 200\nup D\nwait 30\ndown W\nwait 40\nup W\nwait 20\n"
+			+ "down E\nwait\nup E\nwait 20\ndown W\nwait 60\nup W\nwait 10\ndown D\nwait 30\nup D\nwait 10\ndown W\nwait 30\nup W\nwait 30\n"
+			+ "down E\nwait\nup E\nmouse 386 394\nwait 40\ndown Mouse0\nwait 2\nmouse 212 394\nwait 20\nup Mouse0\nwait 30\nmouse 463 490\n" + IntoTheSack
+			+ "wait 30\ndown A\nwait 31\nup A\nwait 10\ndown S\nwait 120\nup S\nwait 10\n";
 
 		[Fact]
 		public void J12_TheEdgeTurnsThePlayerBackUntilItHasTheFoodThenItWalksOutAndTheNextSceneLoads() {
