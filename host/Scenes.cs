@@ -123,7 +123,7 @@ namespace Host {
 			Lines(gc.dialog, "containerMessedWith", "SOMEONE WAS IN HERE");
 			var manager = Obj("UIManager", null).AddComponent<tk2dUIManager>();
 			gc.audioLibrary = Sounds(Obj("Audio", null));
-			var requirements = Obj("LevelRequirements", null).AddComponent<LevelRequirements>();
+			var requirements = gc.levelRequirements = Obj("LevelRequirements", null).AddComponent<LevelRequirements>();
 			requirements.levelName = name;
 			requirements.description = "fetch the picnic food";
 			requirements.ingredientsRequired.AddRange(new[] { ItemType.Eggs, ItemType.Sausage });
@@ -152,7 +152,7 @@ namespace Host {
 			Box(area, 2400, 1600, true, Layers.IGNORE_RAYCAST_INT);
 			gc.gameCamera = Cam("GameCamera", null, 0, 0);
 			gc.gameCamera.gameObject.AddComponent<FollowCamera>().cam = gc.gameCamera;
-			gc.gameCamera.gameObject.AddComponent<VignetteAnimator>().vignetteMaterial = new Material { name = "Vignette" };
+			gc.vignetteMaterial = gc.gameCamera.gameObject.AddComponent<VignetteAnimator>().vignetteMaterial = new Material { name = "Vignette" };
 
 			gc.playerStartPosition = Obj("PlayerStart", null, -1100, -100).transform;
 			var edge = Obj("Edge", null, -1130, 0);

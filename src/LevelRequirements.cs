@@ -17,7 +17,7 @@ public class LevelRequirements : MonoBehaviour {
 	public Dictionary<ItemType, int> itemCounts = new Dictionary<ItemType, int>();
 
     void Awake() {
-	    // Duplicates add up: [Oats, Oats, Bananas] gives Oats 2, Bananas 1. Bonus ingredients are
+	    // Duplicates add up: [Eggs, Eggs, Bacon] gives Eggs 2, Bacon 1. Bonus ingredients are
 	    // not counted.
 	    foreach (var i in ingredientsRequired) {
             if (!itemCounts.ContainsKey(i))

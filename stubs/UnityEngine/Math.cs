@@ -167,7 +167,6 @@ namespace UnityEngine {
 		public float y { get; set; }
 		public float width { get; set; }
 		public float height { get; set; }
-		public Rect(float x, float y, float width, float height) : this() { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
 	public struct Bounds {
