@@ -172,7 +172,7 @@ namespace Host {
 			player.animationScaler = 0.002f;
 			player.footstepFrames.AddRange(new[] { 3, 7 });
 			player.actionText = Text(Obj("ActionText", body.transform, 0, 50), "");
-			player.actionIcon = Sprite<tk2dSprite>(Obj("ActionIcon", body.transform, 0, 50), "left_click");
+			player.actionIcon = Sprite<tk2dSprite>(Obj("ActionIcon", player.actionText.transform), "left_click");
 			player.actionIconOffsetX = -20;
 			var follow = Obj("CamTarget", null, -700, -100).AddComponent<FollowTarget>();
 			follow.target = body.transform;

@@ -167,7 +167,7 @@ public class ContainerSystem : MonoBehaviour {
 		// Moves the camera up by cameraDropinY as a relative offset, and only deactivates once
 		// that finishes.
 		Go.to(cam.transform, closeTween.duration, closeTween.Config.position(new Vector3(0, cameraDropinY, 0), true).onComplete(x => {
-            SetActive(false);
+            gameObject.SetActive(false);
 
 			animating = false;
 

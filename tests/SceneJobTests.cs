@@ -133,6 +133,7 @@ namespace Tests {
 			output = Play("down S\nwait 50\nup S\nwait 30");
 			Assert.Contains("action=-", output);
 			Assert.False(Player.actionText.gameObject.activeSelf);
+			Assert.False(Player.actionIcon.gameObject.activeInHierarchy);
 			output = Play("down D\nwait 62\nup D\nwait 30");
 			Assert.Contains("text ActionText: RUMMAGE", output);
 			Assert.Contains("container=Cooler", Play("down Space\nwait\nup Space\nwait"));
@@ -213,9 +214,10 @@ namespace Tests {
 			Assert.True(system.lastContainer.messedWith);
 			Assert.Equal(y + 100, cam.position.y, 0);
 			Assert.False(system.IsDoingStuff || system.lastContainer.gameObject.activeSelf);
+			Assert.False(system.gameObject.activeInHierarchy);
 			foreach (string close in new[] { "down Mouse1\nwait\nup Mouse1", "down E\nwait\nup E", "down D\nwait\nup D" }) {
 				Play("down E\nwait\nup E\nwait 30");
-				Assert.True(system.IsOpen);
+				Assert.True(system.IsOpen && system.gameObject.activeInHierarchy);
 				Assert.Contains("sound closeContainer", Play(close + "\nwait 40"));
 				Assert.False(system.IsDoingStuff);
 			}
