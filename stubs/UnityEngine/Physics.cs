@@ -93,11 +93,13 @@ namespace UnityEngine {
 					PushOut(body, moving.bounds, wall.bounds);
 				}
 			}
+			var boxes = live.ConvertAll(c => c.bounds);
+			var bodies = live.ConvertAll(c => c.attachedRigidbody);
 			for (int i = 0; i < live.Count; i++) {
 				for (int j = i + 1; j < live.Count; j++) {
 					Collider2D a = live[i], b = live[j];
-					if (a.gameObject == b.gameObject || (a.attachedRigidbody == null && b.attachedRigidbody == null)) continue;
-					bool now = Overlap(a.bounds, b.bounds), was = touching.Contains((a, b));
+					if (a.gameObject == b.gameObject || (bodies[i] == null && bodies[j] == null)) continue;
+					bool now = Overlap(boxes[i], boxes[j]), was = touching.Contains((a, b));
 					if (now && !was) {
 						touching.Add((a, b));
 						Contact(a, b, "Enter");
