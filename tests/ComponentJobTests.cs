@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Tests.Session;
 
 namespace Tests {
 	/// <summary>J19: the scene components, each in a scene of its own run through the frame loop.</summary>
@@ -9,10 +10,6 @@ namespace Tests {
 			Application.StartFresh();
 			Application.AddLevel("Components", setup);
 			Application.LoadLevel("Components");
-		}
-
-		static void Frames(int n) {
-			for (int i = 0; i < n; i++) Application.RunFrame();
 		}
 
 		static T Add<T>(string name, float x = 0, float y = 0) where T : Component {

@@ -142,7 +142,7 @@ namespace Tests {
 			Assert.Equal(new Vector2(0, -10), eggs.GetComponent<Rigidbody2D>().velocity);
 			Assert.Equal(-1f, eggs.transform.position.z);
 			eggs.overSack = true;
-			string output = Play("wait");
+			Play("wait");
 			eggs.OnRelease(Vector3.zero);
 			Assert.Equal(new[] { ItemType.Eggs }, Player.items);
 			Assert.False(eggs.enabled || eggs.GetComponent<Collider2D>().enabled);

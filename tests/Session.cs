@@ -19,6 +19,11 @@ namespace Tests {
 
 		public static string Play(string commands) { return Capture(() => Host.Program.Play(commands)); }
 
+		/// <summary>Runs n frames of whatever scene is loaded, with no commands.</summary>
+		public static void Frames(int n) {
+			for (int i = 0; i < n; i++) UnityEngine.Application.RunFrame();
+		}
+
 		static string Capture(Action run) {
 			var output = new StringWriter();
 			var console = Console.Out;

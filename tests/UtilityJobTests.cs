@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Tests.Session;
 
 namespace Tests {
 	/// <summary>J20: the utility calls as their callers make them.</summary>
@@ -56,10 +57,10 @@ namespace Tests {
 			go.transform.TweenLocalScale(2, 0.5f);
 			sprite.TweenColor(new Color(1, 0, 0, 1), 0.5f);
 			text.TweenColorAlpha(0.5f, 0.5f);
-			for (int i = 0; i < 30; i++) Application.RunFrame();
+			Frames(30);
 			Assert.InRange(go.transform.localPosition.x, 90f, 99.99f);
 			Assert.Equal(0, done);
-			for (int i = 0; i < 31; i++) Application.RunFrame();
+			Frames(31);
 			Assert.Equal(new Vector3(100, 0, 0), go.transform.localPosition);
 			Assert.Equal(new Vector3(2, 2, 2), go.transform.localScale);
 			Assert.Equal(new Color(1, 0, 0, 1), sprite.color);
@@ -68,12 +69,12 @@ namespace Tests {
 			go.transform.TweenPosition(new Vector3(0, 50, 0), new TweenSettings { delay = 0.5f, duration = 0.5f });
 			go.transform.TweenLocalYPosition(80, 0.5f);
 			go.FadeOutSprites(1);
-			for (int i = 0; i < 20; i++) Application.RunFrame();
+			Frames(20);
 			Assert.Equal(100f, go.transform.position.x);
 			go.FadeSprites(0.25f, 0);
 			Assert.Equal(0.25f, sprite.Alpha);
 			go.FadeInSprites(0.5f);
-			for (int i = 0; i < 60; i++) Application.RunFrame();
+			Frames(60);
 			Assert.Equal(new Vector3(0, 50, 0), go.transform.position);
 			Assert.Equal(1f, sprite.Alpha);
 			Assert.Equal(1f, text.Alpha);
