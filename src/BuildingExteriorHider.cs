@@ -10,13 +10,13 @@ public class BuildingExteriorHider : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Any 2D collider entering the trigger hides the exterior, not just the player.
+	/// Only the player entering the trigger hides the exterior; campers coming and going leave it as it is.
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D c) {
-		exterior.SetActive(false);
+		if (c.GetComponent<Samsquanch>() != null) exterior.SetActive(false);
 	}
 
 	void OnTriggerExit2D(Collider2D c) {
-		exterior.SetActive(true);
+		if (c.GetComponent<Samsquanch>() != null) exterior.SetActive(true);
 	}
 }

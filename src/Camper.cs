@@ -196,9 +196,7 @@ public class Camper : MonoBehaviour {
 		if(ignoreVelocityAngleTime <= 0){
 			ignoreVelocityAngleTime = 0;
 		}else{
-			// This counts down by the fixed step although it runs from Update, so real duration
-			// depends on frame rate.
-			ignoreVelocityAngleTime -= Time.fixedDeltaTime;
+			ignoreVelocityAngleTime -= Time.deltaTime;
 		}
 		// Only a GotoAction in the patrol queue counts as walking; movement caused by priority
 		// actions leaves anim and facing unchanged.
@@ -332,12 +330,10 @@ public class Camper : MonoBehaviour {
 	}
 
 	public void SeeSasquatch(float sightQuality) {
-		// The gain is applied before the minimum clamp below, so minimumSightingValue has no
-		// effect on the sighting total.
-		sighting += sightQuality * camperSightingScaler;
-
-
 		sightQuality = Mathf.Max(minimumSightingValue, sightQuality);
+
+
+		sighting += sightQuality * camperSightingScaler;
 
 
 		if(sighting > sightingThreshold) {

@@ -102,8 +102,7 @@ public class GameController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // GetKey, not GetKeyDown: holding R requests a reload every frame.
-        if (Input.GetKey(KeyCode.R)) {
+        if (Input.GetKeyDown(KeyCode.R)) {
             Restart();
             return;
         }

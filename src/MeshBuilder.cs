@@ -159,21 +159,23 @@ public class MeshBuilder {
 	}
 	
 	/// <summary>
-	/// With autoResize off this only logs, and the caller still writes past the end, which throws
-	/// IndexOutOfRange.
+	/// With autoResize off a full index array only logs and returns false, and the caller skips
+	/// the triangle, as AddVertex skips a vertex.
 	/// </summary>
-	void CheckAutoresizeTriangles() {
+	bool CheckAutoresizeTriangles() {
 		if (currentTriangle*3 == indices.Length) {
 			if (autoResize) {
 				ResizeMeshTriangles( currentTriangle*2, true );
 			} else {
 				Debug.LogError("MeshBuilder cannot fit any more triangles!");
+				return false;
 			}
 		}
+		return true;
 	}
 	
 	public void AddTriangle( int indexOne, int indexTwo, int indexThree ) {
-		CheckAutoresizeTriangles();
+		if (!CheckAutoresizeTriangles()) return;
 		
 		indices[currentTriangle*3] = indexOne;
 		indices[currentTriangle*3+1] = indexTwo;
@@ -187,7 +189,7 @@ public class MeshBuilder {
 	/// vertices.
 	/// </summary>
 	public void AddTriangleOffset( int indexOne, int indexTwo, int indexThree ) {
-		CheckAutoresizeTriangles();
+		if (!CheckAutoresizeTriangles()) return;
 		
 		indices[currentTriangle*3] = currentVertex+ indexOne;
 		indices[currentTriangle*3+1] = currentVertex+ indexTwo;
@@ -200,7 +202,7 @@ public class MeshBuilder {
 	/// Uses the next three vertices to be added, so call this before the matching AddVertex calls.
 	/// </summary>
 	public void AddTriangle() {
-		CheckAutoresizeTriangles();
+		if (!CheckAutoresizeTriangles()) return;
 		
 		indices[currentTriangle*3] = currentVertex;
 		indices[currentTriangle*3+1] = currentVertex+1;

@@ -39,9 +39,7 @@ public class NPCActionQueue {
 		if (currentAction.IsFinished()) {
 			if(removeOnComplete) {
 				actions.Remove(currentAction);
-                if (actions.Count > 0) {
-					currentAction = actions[0];
-                }
+				currentAction = actions.Count > 0 ? actions[0] : null;
             } else if (currentAction == actions[actions.Count - 1]) { 
 				currentAction = actions[0];
 			} else {

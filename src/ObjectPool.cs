@@ -74,14 +74,13 @@ public class ObjectPool : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns every active child to the pool. Children already pooled are inactive and skipped,
-	/// but only when deactivePooledObjects is on.
+	/// Returns every active child to the pool. Children already pooled are skipped.
 	/// </summary>
 	public void Cleanup() {
 		Transform child;
 		for (int i=0; i<transform.childCount; i++) {
 			child = transform.GetChild(i);
-			if (child.gameObject.activeSelf) {
+			if (child.gameObject.activeSelf && !pooledObjects.Contains(child.gameObject)) {
 				PutObject(child.gameObject);
 			}
 		}

@@ -480,8 +480,8 @@ public class Samsquanch : MonoBehaviour
 	public void SeenByCamper(float sightQuality, Camper camper) {
 		// Example: quality 40 with scaler 0.5 adds 20. Capped at the threshold, so this path never
 		// pushes the bar past 1.
-		sighting += sightQuality * camperSightingScaler;
 		sightQuality = Mathf.Max(minimumSightingValue, sightQuality);
+		sighting += sightQuality * camperSightingScaler;
 
 		sighting = Mathf.Min(sightingThreshold, sighting);
 

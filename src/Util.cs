@@ -40,8 +40,7 @@ public class Util  {
 			(a, b) => {
 				var aAngle = Mathf.Atan2(a.y - centroid.y, a.x - centroid.x);
 				var bAngle = Mathf.Atan2(b.y - centroid.y, b.x - centroid.x);
-				// The comparer never returns 0, so equal angles compare inconsistently.
-				return aAngle < bAngle ? -1 : 1;
+				return aAngle.CompareTo(bAngle);
 				
 		});
 		return list;

@@ -122,6 +122,12 @@ namespace Tests {
 			Assert.Same(grown, pool.GetObject<Transform>().gameObject);
 			pool.Cleanup();
 			Assert.Equal(3, pool.currentPoolSize);
+			pool.deactivePooledObjects = false;
+			var kept = pool.GetObject();
+			kept.SetActive(true);
+			pool.PutObject(kept);
+			pool.Cleanup();
+			Assert.Equal(3, pool.currentPoolSize);
 
 			var managed = new ManagedObjectPool<System.Text.StringBuilder>(2);
 			var a = managed.GetObject();

@@ -50,6 +50,7 @@ namespace Tests {
 			Assert.Single(priority.actions);
 			priority.Update();
 			Assert.Empty(priority.actions);
+			Assert.Null(priority.currentAction);
 			priority.Add(new WaitAction(0.1f));
 			priority.Update();
 			Assert.Single(priority.actions);

@@ -398,6 +398,12 @@ namespace Tests {
 			Play("down W\nwait 40\nup W\nwait 10");
 			Assert.True(Player.insideHouse);
 			Assert.False(roof.activeSelf);
+			var camper = Camper("CamperB").transform;
+			camper.position = new Vector3(500, 250, 0);
+			Play("wait 2");
+			camper.position = new Vector3(900, -20, 0);
+			Play("wait 2");
+			Assert.False(roof.activeSelf);
 			Play("down S\nwait 50\nup S\nwait 10");
 			Assert.False(Player.insideHouse);
 			Assert.True(roof.activeSelf);

@@ -133,6 +133,8 @@ namespace Tests {
 			builder.ResizeToFit();
 			Assert.Equal(3, builder.mesh.vertices.Length);
 			Assert.Equal(new[] { 0, 1, 2 }, builder.indices);
+			builder.AddTriangle();
+			Assert.Equal(1, builder.CurrentTriangle);
 			builder.autoResize = true;
 			builder.AddVertex(Vector3.zero, Vector2.zero, new Color32());
 			Assert.Equal(6, builder.vertices.Length);
