@@ -410,7 +410,7 @@ public class Camper : MonoBehaviour {
 	void OnDrawGizmosSelected() {
 		Vector3 startPosition = new Vector3(Mathf.Cos(viewAngle + coneWidthDegrees *Mathf.Deg2Rad)*viewRadius, Mathf.Sin(viewAngle + coneWidthDegrees *Mathf.Deg2Rad)*viewRadius, 0);
 		Vector3 endPosition = new Vector3(Mathf.Cos(viewAngle - coneWidthDegrees *Mathf.Deg2Rad)*viewRadius, Mathf.Sin(viewAngle - coneWidthDegrees *Mathf.Deg2Rad)*viewRadius, 0);
-		Vector3 facingDir = ((float)viewAngle).RadToVector() * viewRadius;
+		Vector3 facingDir = viewAngle.RadToVector() * viewRadius;
 		Gizmos.color = Color.magenta;
 		Gizmos.DrawLine(transform.position, transform.position + facingDir);
 		Gizmos.color = Color.black;

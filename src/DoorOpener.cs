@@ -100,6 +100,6 @@ public class DoorOpener: Grabbable {
 			}
 		}
 		openValue = 	finalVal;
-		Go.to(scaleTarget, tweenSettings.duration, tweenSettings.Config.scale(GetScale(finalVal)).onUpdate((x) =>{ UpdateDoorZ();; }));
+		Go.to(scaleTarget, tweenSettings.duration, tweenSettings.Config.scale(GetScale(finalVal)).onUpdate((x) =>{ UpdateDoorZ(); }));
 	}
 }

@@ -30,8 +30,6 @@ public class PlayerAction : MonoBehaviour
 
             if (type == ActionType.OpenContainer)
             {
-                var cData = target.GetComponent<ContainerData>();
-
                 return "RUMMAGE";
             }
             if (type == ActionType.Hide)
@@ -100,7 +98,7 @@ public class PlayerAction : MonoBehaviour
                     {
                         diff = new Vector3(0, doorCollider.bounds.max.y - overlap.bounds.min.y, 0);
                     }
-                    overlap.transform.position = (Vector3)overlap.transform.position + diff;
+                    overlap.transform.position = overlap.transform.position + diff;
                     
                 }
 

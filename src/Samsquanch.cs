@@ -267,12 +267,7 @@ public class Samsquanch : MonoBehaviour
 		// Facing follows input when there is any, else velocity. Below minAnimVelocity the last
 		// facing is kept.
 		if (body.velocity.magnitude > minAnimVelocity) {
-			float xVel = body.velocity.x;
-			float yVel = body.velocity.y;
-
 			float velocityRad = body.velocity.VectorToRad();
-
-			float _minXAnimVelocity = minXAnimVelocity;
 
 			LookDir temLookDir = Camper.DirFromAngle(velocityRad);
 
