@@ -35,8 +35,8 @@ public class ContainerItem : Grabbable {
 
     public override void OnGrab() {
         base.OnGrab();
-        // Layer used while held. OnRelease moves slow drops to layer 12.
-        gameObject.layer = 14;
+        // Layer used while held. OnRelease moves slow drops to the ContainerFront layer.
+        gameObject.layer = Layers.CONTAINER_DRAG_INT;
 
         // Held at dragZ while dragged. OnRelease restores the originalZ captured in Start.
         transform.position = transform.position.SetZ(GameController.instance.containerSystem.dragZ);
@@ -114,7 +114,7 @@ public class ContainerItem : Grabbable {
 			// Compared after clamping, so when chuckVelo is above maxThrowVelo every release takes
 			// this branch.
 			if (v.magnitude < GameController.instance.containerSystem.chuckVelo) {
-                gameObject.layer = 12;
+                gameObject.layer = Layers.CONTAINER_FRONT_INT;
             }
             body.AddForce(v, ForceMode2D.Impulse);
 		}

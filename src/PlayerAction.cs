@@ -78,9 +78,8 @@ public class PlayerAction : MonoBehaviour
                 AudioLibrary.sfx(AudioLibrary.list.closeDoor);
                 var doorCollider = target.GetComponent<Collider2D>();
                 Debug.DrawLine(doorCollider.bounds.min, doorCollider.bounds.max, Color.red, 10f);
-                // 768 is a raw layer bitmask of bits 8 and 9. Only colliders on those layers get
-                // pushed out.
-                var overlaps = Physics2D.OverlapAreaAll(doorCollider.bounds.min, doorCollider.bounds.max, 768);
+                // Only colliders on the Player and Enemy layers get pushed out.
+                var overlaps = Physics2D.OverlapAreaAll(doorCollider.bounds.min, doorCollider.bounds.max, 1 << Layers.PLAYER_INT | 1 << Layers.ENEMY_INT);
                 foreach (var overlap in overlaps)
                 {
                     if (overlap == doorCollider)
