@@ -269,13 +269,13 @@ public class Samsquanch : MonoBehaviour
 		if (body.velocity.magnitude > minAnimVelocity) {
 			float velocityRad = body.velocity.VectorToRad();
 
-			LookDir temLookDir = Camper.DirFromAngle(velocityRad);
+			LookDir newLookDir = Camper.DirFromAngle(velocityRad);
 
 			if (moveForce.magnitude > 0) {
-				temLookDir = Camper.DirFromAngle(moveForce.VectorToRad());
+				newLookDir = Camper.DirFromAngle(moveForce.VectorToRad());
 			}
 
-			lookDir = temLookDir;
+			lookDir = newLookDir;
 
 		}
 		// Between animStandVelocity and minAnimVelocity the walk frame holds without advancing.

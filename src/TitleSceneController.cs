@@ -8,7 +8,7 @@ public class TitleSceneController : MonoBehaviour {
 	public tk2dUIItem playbutton;
 	public tk2dTextMesh playText;
 
-	bool teh;
+	bool playClicked;
 
 	public float hoveralpha = 0.5f;
 	public float normalpha = 0.7f;
@@ -40,8 +40,8 @@ public class TitleSceneController : MonoBehaviour {
 	}
 
 	void OnClickPlay() {
-		// teh blocks repeat clicks, and the button is also disabled.
-		if (teh) {
+		// playClicked blocks repeat clicks, and the button is also disabled.
+		if (playClicked) {
 			return;
 		}
 
@@ -50,14 +50,14 @@ public class TitleSceneController : MonoBehaviour {
 		AudioLibrary.sfx(AudioLibrary.list.uiClick);
 
 
-		teh = true;
-		StartCoroutine(_teh());
+		playClicked = true;
+		StartCoroutine(StartGameSequence());
 	}
 
 	/// <summary>
 	/// The level loads one second after the one-second fade-out starts.
 	/// </summary>
-	IEnumerator _teh() {
+	IEnumerator StartGameSequence() {
 		fader.FadeOut(1f);
 		yield return new WaitForSeconds(1f);
 
