@@ -4,7 +4,7 @@ using Xunit;
 using static Tests.Session;
 
 namespace Tests {
-	/// <summary>J19: the scene components, each in a scene of its own run through the frame loop.</summary>
+	/// <summary>The scene components, each in a scene of its own run through the frame loop.</summary>
 	public class ComponentJobTests {
 		static void Scene(Action setup) {
 			Application.StartFresh();
@@ -19,7 +19,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J19_CamerasFollowTheirTargetsSmoothlyAndTheFollowCameraStaysInsideTheArea() {
+		public void CamerasFollowTheirTargetsSmoothlyAndTheFollowCameraStaysInsideTheArea() {
 			FollowCamera follow = null;
 			FollowTarget chaser = null, locked = null;
 			Transform target = null;
@@ -56,7 +56,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J19_SortingMovingTurningFrameRateVignetteAndTheUITimedAnimatorKeepWorking() {
+		public void SortingMovingTurningFrameRateVignetteAndTheUITimedAnimatorKeepWorking() {
 			SortableObject prop = null;
 			DynamicSortableObject walker = null;
 			AutoRotate turner = null;
@@ -98,7 +98,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J19_PoolsHandOutTakeBackGrowAndCleanUp() {
+		public void PoolsHandOutTakeBackGrowAndCleanUp() {
 			ObjectPool pool = null;
 			Scene(() => {
 				var prefab = new GameObject("Bullet");

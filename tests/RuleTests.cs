@@ -5,7 +5,7 @@ using Xunit;
 using static Tests.Session;
 
 namespace Tests {
-	/// <summary>The rules, branches and error paths the jobs rest on, called as the game calls them in a loaded level.</summary>
+	/// <summary>The rules, branches and error paths that play rests on, called as the game calls them in a loaded level.</summary>
 	public class RuleTests {
 		static ContainerData Container(string name) { return Game.containerSystem.containers.Find(c => c.name == name); }
 

@@ -4,10 +4,10 @@ using Xunit;
 using static Tests.Session;
 
 namespace Tests {
-	/// <summary>J1-J18: each plays the host's scenes with typed commands and checks what the game did.</summary>
+	/// <summary>Each plays the host's scenes with typed commands and checks what the game did.</summary>
 	public class SceneJobTests {
 		[Fact]
-		public void J1_TitleFadesInDimsPlayOnHoverAndLoadsTheFirstLevelASecondAfterTheClick() {
+		public void TitleFadesInDimsPlayOnHoverAndLoadsTheFirstLevelASecondAfterTheClick() {
 			string output = Start("Title", "wait 5\nmouse 512 284\nwait");
 			var fader = Find<Fader>("Fader");
 			Assert.Contains("music titleMusic", output);
@@ -27,7 +27,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J2_LevelStartWalksThePlayerInThenFollowsItAndHoldsTheListUntilClicked() {
+		public void LevelStartWalksThePlayerInThenFollowsItAndHoldsTheListUntilClicked() {
 			string output = Start("SingleTent", "wait 60");
 			var follow = Game.gameCamera.GetComponent<FollowCamera>();
 			Assert.Contains("music gameMusic", output);
@@ -49,7 +49,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J3_FirstLevelShowsTheMovementTutorialUntilAMoveThenTheListTutorialUntilTheListOpens() {
+		public void FirstLevelShowsTheMovementTutorialUntilAMoveThenTheListTutorialUntilTheListOpens() {
 			string output = Start("SingleTent", Intro + "wait 120");
 			Assert.Contains("text MovementTutorial: ARROWS OR WASD TO MOVE, SHIFT TO SNEAK", output);
 			Assert.False(Game.todoTutorial.activeSelf);
@@ -67,7 +67,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J4_KeysAndTheRightButtonWalkOrSneakTheFramesAndStepsFollowAndRRestarts() {
+		public void KeysAndTheRightButtonWalkOrSneakTheFramesAndStepsFollowAndRRestarts() {
 			Start("SingleTent", Intro);
 			float x = Player.transform.position.x;
 			string output = Play("down D\nwait 60\nup D\nwait 30");
@@ -98,7 +98,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J5_QOrScrollOpensTheListWithCountsAndReleaseScrollAContainerOrThreeSecondsCloseIt() {
+		public void QOrScrollOpensTheListWithCountsAndReleaseScrollAContainerOrThreeSecondsCloseIt() {
 			Start("SingleTent", Intro);
 			string output = Play("down Q\nwait 20");
 			Assert.True(Game.todoList.isOpen);
@@ -122,7 +122,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J6_EnteringAnActionAreaShowsItsLabelAndClickAndItsKeyOrClickDoesTheNewestAction() {
+		public void EnteringAnActionAreaShowsItsLabelAndClickAndItsKeyOrClickDoesTheNewestAction() {
 			string output = Start("SingleTent", Intro + "down W\nwait 50\nup W\nwait 30");
 			Assert.Contains("text ActionText: HIDE", output);
 			Assert.Equal("left_click", Player.actionIcon.spriteName);
@@ -148,7 +148,7 @@ namespace Tests {
 		const string ToTheCabinDoor = Intro + "wait 600\n" + CabinDoorRoute;
 
 		[Fact]
-		public void J7_DoorsOpenAndCloseForThePlayerAndTheCampersPushOutWhoeverIsInTheWayAndBlockWhenShut() {
+		public void DoorsOpenAndCloseForThePlayerAndTheCampersPushOutWhoeverIsInTheWayAndBlockWhenShut() {
 			string output = Start("SingleTent", Intro + "wait 90");
 			var door = GameObject.Find("CabinDoor");
 			Assert.Null(door);
@@ -171,7 +171,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J8_HidingPutsThePlayerInTheSpotHiddenAndStillAndStopHidingPutsItBack() {
+		public void HidingPutsThePlayerInTheSpotHiddenAndStillAndStopHidingPutsItBack() {
 			Start("SingleTent", Intro + "down W\nwait 50\nup W\nwait 30");
 			var before = Player.transform.position;
 			Assert.Contains("sound hide", Play("down E\nwait\nup E\nwait"));
@@ -193,7 +193,7 @@ namespace Tests {
 		const string ToTheCooler = Intro + "down D\nwait 62\nup D\nwait 30\n";
 
 		[Fact]
-		public void J9_RummagingOpensTheContainerViewWhichPansWithTheHandAndEachWayOfClosingShutsIt() {
+		public void RummagingOpensTheContainerViewWhichPansWithTheHandAndEachWayOfClosingShutsIt() {
 			Start("SingleTent", ToTheCooler);
 			var system = Game.containerSystem;
 			var cam = system.cam.transform;
@@ -224,7 +224,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J10_TheHandDragsALidOpenPastThePivotOrShutBeforeItAndAFlingDecidesInstead() {
+		public void TheHandDragsALidOpenPastThePivotOrShutBeforeItAndAFlingDecidesInstead() {
 			Start("SingleTent", ToTheCooler + "down E\nwait\nup E\nmouse 502 294\nwait 40");
 			var lid = Find<DoorOpener>("CoolerHandle");
 			Play("down Mouse0\nwait 2\nmouse 502 330\nwait 20\nup Mouse0\nwait 30");
@@ -245,7 +245,7 @@ namespace Tests {
 		const string OpenTheCooler = ToTheCooler + "down E\nwait\nup E\nmouse 502 294\nwait 40\ndown Mouse0\nwait 2\nmouse 502 520\nwait 20\nup Mouse0\nwait 30\n";
 
 		[Fact]
-		public void J11_TheHandGrabsFoodThrowsItWhereverItIsLetGoAndOverTheSackThePlayerGetsIt() {
+		public void TheHandGrabsFoodThrowsItWhereverItIsLetGoAndOverTheSackThePlayerGetsIt() {
 			Start("SingleTent", OpenTheCooler);
 			var sausage = Find<ContainerItem>("Sausage");
 			var sack = Game.containerSystem.foodsack.transform;
@@ -277,7 +277,7 @@ namespace Tests {
 			+ "wait 30\ndown A\nwait 31\nup A\nwait 10\ndown S\nwait 120\nup S\nwait 10\n";
 
 		[Fact]
-		public void J12_TheEdgeTurnsThePlayerBackUntilItHasTheFoodThenItWalksOutAndTheNextSceneLoads() {
+		public void TheEdgeTurnsThePlayerBackUntilItHasTheFoodThenItWalksOutAndTheNextSceneLoads() {
 			string output = Start("SingleTent", Intro + "down A\nwait 130\nup A\nwait 2");
 			Assert.Contains("log: Leaving area !!", output);
 			float x = Player.transform.position.x;
@@ -299,7 +299,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J13_ASecondIntoTheWinSceneTheListSlidesOpenWithTheWinText() {
+		public void ASecondIntoTheWinSceneTheListSlidesOpenWithTheWinText() {
 			Assert.DoesNotContain("sound", Start("Win", "wait 55"));
 			var list = Find<TODOList>("TODOList");
 			Assert.False(list.container.activeSelf);
@@ -310,7 +310,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J14_CampersLoopTheirScriptsWalkingSpeakingWaitingLookingAndCheckingContainers() {
+		public void CampersLoopTheirScriptsWalkingSpeakingWaitingLookingAndCheckingContainers() {
 			Start("SingleTent", "wait 120");
 			var a = Camper("CamperA");
 			Assert.Equal(LookDir.Right, a.viewDir);
@@ -334,7 +334,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J15_ACamperCheckingAContainerThePlayerMessedWithSaysSoOnceAndShutsIt() {
+		public void ACamperCheckingAContainerThePlayerMessedWithSaysSoOnceAndShutsIt() {
 			Start("SingleTent", ToTheCooler + "wait 60\ndown E\nwait\nup E\nmouse 502 294\nwait 40\ndown Mouse0\nwait 2\nmouse 502 520\nwait 20\nup Mouse0\nwait 30\ndown Escape\nwait\nup Escape\nwait 30");
 			var cooler = Game.containerSystem.containers.Find(c => c.name == "Cooler");
 			var a = Camper("CamperA");
@@ -348,7 +348,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J16_ACamperThatSeesThePlayerLongEnoughEndsTheGameTheOthersFreezeAndTheLevelRestarts() {
+		public void ACamperThatSeesThePlayerLongEnoughEndsTheGameTheOthersFreezeAndTheLevelRestarts() {
 			Start("SingleTent", Intro + "down D\nwait 172\nup D\nwait 20\ndown S\nwait 75\nup S\nwait 60");
 			Camper a = Camper("CamperA"), b = Camper("CamperB");
 			Assert.InRange(a.sighting, 10f, 90f);
@@ -368,7 +368,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J17_BumpingACamperTurnsItToThePlayerAndAfterASecondItSpeaksWhileThePlayersBarJumpsFlashesAndDrains() {
+		public void BumpingACamperTurnsItToThePlayerAndAfterASecondItSpeaksWhileThePlayersBarJumpsFlashesAndDrains() {
 			string output = Start("SingleTent", Intro + "wait 450\ndown D\nwait 255\nup D\nwait 10\ndown S\nwait 75\nup S\nwait 20\ndown D\nwait 40\nup D");
 			var a = Camper("CamperA");
 			Assert.Contains("log: LOOK AT DIR Left", output);
@@ -391,7 +391,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J18_EnteringTheCabinHidesItsRoofAndMarksThePlayerInsideAndLeavingUndoesBoth() {
+		public void EnteringTheCabinHidesItsRoofAndMarksThePlayerInsideAndLeavingUndoesBoth() {
 			Start("SingleTent", ToTheCabinDoor + "down E\nwait\nup E\nwait");
 			var roof = GameObject.Find("CabinRoof");
 			Assert.False(Player.insideHouse);

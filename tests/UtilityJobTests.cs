@@ -4,10 +4,10 @@ using Xunit;
 using static Tests.Session;
 
 namespace Tests {
-	/// <summary>J20: the utility calls as their callers make them.</summary>
+	/// <summary>The utility calls as their callers make them.</summary>
 	public class UtilityJobTests {
 		[Fact]
-		public void J20_ExtensionsTurnAnglesColoursHexAndRomanNumerals() {
+		public void ExtensionsTurnAnglesColoursHexAndRomanNumerals() {
 			Assert.Equal(Mathf.PI / 2, new Vector2(0, 0).AngleTo(new Vector2(0, 1)), 4);
 			Assert.Equal(-Mathf.PI / 2, (3 * Mathf.PI / 2).RadToVector().VectorToRad(), 4);
 			Assert.Equal(90f, new Vector2(1, 1).QuaternionTo(new Vector2(1, 5)).eulerAngles.z, 2);
@@ -23,7 +23,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J20_ExtensionsSetPositionsVectorPartsAnchorsAndWholeTreesActiveOrNot() {
+		public void ExtensionsSetPositionsVectorPartsAnchorsAndWholeTreesActiveOrNot() {
 			var parent = new GameObject("Parent");
 			parent.transform.position = new Vector3(10, 0, 0);
 			var child = new GameObject("Child");
@@ -47,7 +47,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J20_TweenHelpersAndSpriteFadesReachTheirEndsInTheFrameLoop() {
+		public void TweenHelpersAndSpriteFadesReachTheirEndsInTheFrameLoop() {
 			var go = new GameObject("Sign");
 			var text = go.AddComponent<tk2dTextMesh>();
 			var sprite = go.AddComponent<tk2dSprite>();
@@ -81,7 +81,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J20_UtilLineSegmentAndMathUtilMeasureLinesPolygonsAndPlanes() {
+		public void UtilLineSegmentAndMathUtilMeasureLinesPolygonsAndPlanes() {
 			Assert.Equal(new Vector2(0, 1), Util.GetTangent(new Vector2(2, 2), new Vector2(7, 2)));
 			Assert.Equal(new Vector2(-2, 1), Util.Perpendicular(new Vector2(1, 2)));
 			var square = new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(2, 2), new Vector2(0, 2) };
@@ -117,7 +117,7 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void J20_MeshBuilderFillsTrimsAndGrowsItsMeshAndTouchesCopyTheirFields() {
+		public void MeshBuilderFillsTrimsAndGrowsItsMeshAndTouchesCopyTheirFields() {
 			var builder = new MeshBuilder();
 			builder.AddTriangle();
 			builder.AddVertex(new Vector3(0, 0, 0), Vector2.zero, new Color32(1, 2, 3, 4));
