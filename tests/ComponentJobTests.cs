@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 using static Tests.Session;
@@ -6,12 +5,6 @@ using static Tests.Session;
 namespace Tests {
 	/// <summary>The scene components, each in a scene of its own run through the frame loop.</summary>
 	public class ComponentJobTests {
-		static void Scene(Action setup) {
-			Application.StartFresh();
-			Application.AddLevel("Components", setup);
-			Application.LoadLevel("Components");
-		}
-
 		static T Add<T>(string name, float x = 0, float y = 0) where T : Component {
 			var go = new GameObject(name);
 			go.transform.position = new Vector3(x, y, 0);

@@ -19,6 +19,13 @@ namespace Tests {
 
 		public static string Play(string commands) { return Capture(() => Host.Program.Play(commands)); }
 
+		/// <summary>Loads a fresh scene of its own that setup fills.</summary>
+		public static void Scene(Action setup) {
+			UnityEngine.Application.StartFresh();
+			UnityEngine.Application.AddLevel("Components", setup);
+			UnityEngine.Application.LoadLevel("Components");
+		}
+
 		/// <summary>Runs n frames of whatever scene is loaded, with no commands.</summary>
 		public static void Frames(int n) {
 			for (int i = 0; i < n; i++) UnityEngine.Application.RunFrame();

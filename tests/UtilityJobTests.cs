@@ -48,6 +48,7 @@ namespace Tests {
 
 		[Fact]
 		public void TweenHelpersAndSpriteFadesReachTheirEndsInTheFrameLoop() {
+			Scene(() => { });
 			var go = new GameObject("Sign");
 			var text = go.AddComponent<tk2dTextMesh>();
 			var sprite = go.AddComponent<tk2dSprite>();
