@@ -148,7 +148,7 @@ namespace Host {
 
 			// The camp: x -1200..1200, y -800..800.
 			var area = Obj("AreaBounds", null);
-			area.tag = "AreaBounds";
+			area.tag = Tags.AREA_BOUNDS;
 			Box(area, 2400, 1600, true, Layers.IGNORE_RAYCAST_INT);
 			gc.gameCamera = Cam("GameCamera", null, 0, 0);
 			gc.gameCamera.gameObject.AddComponent<FollowCamera>().cam = gc.gameCamera;
@@ -198,7 +198,7 @@ namespace Host {
 
 			// Containers, far east; each opens in the container view. Fridge (5000,0), Cooler (5000,1500).
 			var containers = gc.levelContainers = Obj("LevelContainers", null, 5000, 0);
-			containers.tag = "LevelContainers";
+			containers.tag = Tags.LEVEL_CONTAINERS;
 			var fridge = Container("Fridge", containers.transform, 0, ContainerType.Fridge, Prop("FridgeProp", null, 620, 450), true, ItemType.Eggs, ItemType.Orange_Juice);
 			var cooler = Container("Cooler", containers.transform, 1500, ContainerType.Cooler, Prop("CoolerProp", null, -300, -100), false, ItemType.Sausage);
 			Action("FridgeAction", 620, 420, 120, 100, ActionType.OpenContainer, fridge);
@@ -219,7 +219,7 @@ namespace Host {
 			grabber.minPos = Obj("GrabMin", view.transform, -300, -250).transform;
 			grabber.maxPos = Obj("GrabMax", view.transform, 300, 250).transform;
 			var sackObject = Obj("FoodSack", view.transform, 250, -600);
-			sackObject.tag = "FoodSack";
+			sackObject.tag = Tags.FOOD_SACK;
 			Box(sackObject, 160, 160, true, Layers.FOOD_SACK_INT);
 			var sack = system.foodsack = sackObject.AddComponent<FoodSack>();
 			sack.openPos = Obj("SackOpen", view.transform, 250, -200).transform;
@@ -297,7 +297,7 @@ namespace Host {
 			data.worldObject = prop.transform;
 			data.verticalPlay = data.horizontalPlay = 20;
 			var inside = Obj(name + "Inside", go.transform);
-			inside.tag = "InsideContainer";
+			inside.tag = Tags.INSIDE_CONTAINER;
 			Box(inside, 300, 400, true, Layers.CONTAINER_BEHIND_INT);
 			for (int i = 0; i < items.Length; i++) {
 				var item = Obj(items[i].ToString(), go.transform, -40 + 100 * i, 100, -1);
